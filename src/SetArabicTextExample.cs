@@ -1,0 +1,18 @@
+using UnityEngine;
+using ArabicSupport;
+
+public class SetArabicTextExample : MonoBehaviour {
+
+	public string text;
+	// Use this for initialization
+	void Start () {
+		// Shows the raw string above its converted form, with both tashkeel and hinduNumbers off,
+		// so the two can be compared.
+		gameObject.GetComponent<GUIText>().text = "This sentence (wrong display):\n" + text +"\n\nWill appear correctly as:\n"+ ArabicFixer.Fix(text, false, false);
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}
