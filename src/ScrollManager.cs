@@ -39,6 +39,7 @@ public class ScrollManager : MonoBehaviour {
 	}
 
 	public void RefreshCategry(string cat){
+		SC.avatarManager.currentCategory = cat;
 
 
 		foreach(Transform child in rootOfCatElements.transform){

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class LayoutManager : MonoBehaviour {
+	public bool finishedLerp=true;
+}
