@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// Stands in for UnityEngine.Input in the global namespace, so the CMS can block user input.
+// Passes on UnityEngine.Input, and reports no key, axis or button while the CMS has turned off user interaction.
 public class Input : MonoBehaviour {
 
 	private static bool userInteraction=true;
@@ -14,31 +14,19 @@ public class Input : MonoBehaviour {
 	}
 
 	public static bool GetKeyDown(KeyCode key){
-		if(!userInteraction){
-			return false;
-		}
-		return UnityEngine.Input.GetKeyDown(key);
+		return userInteraction && UnityEngine.Input.GetKeyDown(key);
 	}
 
 	public static float GetAxis(string axisName){
-		if(!userInteraction){
-			return 0f;
-		}
-		return UnityEngine.Input.GetAxis(axisName);
+		return userInteraction ? UnityEngine.Input.GetAxis(axisName) : 0f;
 	}
 
 	public static bool GetMouseButtonDown(int button){
-		if(!userInteraction){
-			return false;
-		}
-		return UnityEngine.Input.GetMouseButtonDown(button);
+		return userInteraction && UnityEngine.Input.GetMouseButtonDown(button);
 	}
 
 	public static bool GetMouseButton(int button){
-		if(!userInteraction){
-			return false;
-		}
-		return UnityEngine.Input.GetMouseButton(button);
+		return userInteraction && UnityEngine.Input.GetMouseButton(button);
 	}
 
 	public static Vector3 mousePosition{
