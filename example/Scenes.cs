@@ -175,7 +175,7 @@ public static class Scenes
         sm.rootOfCategoryScroll = Obj("Categories", avatarMenu);
         foreach (string cat in categories) Btn(cat, sm.rootOfCategoryScroll, sm, "RefreshCategry", cat);
         Scroll("PartsScroll", avatarMenu, typeof(LazyLoadManager), 600, 120, out sm.rootOfCatElements);
-        PartButton(sm.rootOfCatElements);
+        PartButton(sm.rootOfCatElements).transform.Find("Panel/Thumb").GetComponent<Image>().color = new Color(1, 1, 1, 0);
         sm.fbNative = Off(Obj("FBNative_Scroll", sm.rootOfCatElements));
         sm.rootOfColorsScroll = Obj("Content", Obj("ColorsScroll", avatarMenu, typeof(ClickedOnGuiElement)));
         GameObject color = Off(Obj("Btn_ref", sm.rootOfColorsScroll, typeof(ScrollItem)));
@@ -187,6 +187,7 @@ public static class Scenes
         Scroll("LoadScroll", load.gameObject, typeof(LazyLoadManagerVertical), 400, 600, out sm.rootOfLoadScroll);
         GameObject saved = Off(Obj("Btn_ref", sm.rootOfLoadScroll, typeof(ScrollItem), typeof(Image), typeof(LazyLoadManagerVertical)));
         Size(saved, 200, 200);
+        saved.GetComponent<LazyLoadManagerVertical>().listOfImagesForDisable.Add(saved.GetComponent<Image>());
         Btn_(saved, saved.GetComponent<ScrollItem>(), "OnLoadClick");
         Off(Obj("Selected", saved));
         sm.fbNativeLoadScroll = Off(Obj("FBNative_LoadScroll", sm.rootOfLoadScroll));
