@@ -23,7 +23,7 @@ public static class Scenes
         Application.dataPath = Path.GetFullPath(dataPath);
         Application.persistentDataPath = Path.GetFullPath(persistentDataPath);
         Directory.CreateDirectory(Application.persistentDataPath);
-        foreach (GameObject root in scene == "thumbGenerator" ? ThumbGenerator() : Main()) root.SetActive(true);
+        foreach (GameObject root in scene == "thumbGenerator" ? ThumbGeneratorScene() : MainScene()) root.SetActive(true);
         SceneManager.LoadScene(scene);
         Host.Frame();
     }
@@ -132,7 +132,7 @@ public static class Scenes
 
     static void Btn_(GameObject o, Object target, string method) => o.AddComponent<Button>().onClick.AddPersistentListener(target, method);
 
-    static GameObject[] Main()
+    static GameObject[] MainScene()
     {
         GameObject holder = Obj("ScriptsHolder", null, typeof(MenuManager), typeof(ScreenShotManager), typeof(ScrollManager),
             typeof(AvatarManager), typeof(LayoutManager), typeof(FacebookNativeManager), typeof(FacebookManager));
@@ -238,7 +238,7 @@ public static class Scenes
         return new[] { holder, cms, sound.gameObject, canvas, avatar, events, text3d.gameObject, gui.gameObject, example.gameObject };
     }
 
-    static GameObject[] ThumbGenerator()
+    static GameObject[] ThumbGeneratorScene()
     {
         GameObject holder = Obj("ScriptsHolder", null, typeof(ThumbGenerator), typeof(AvatarManager), typeof(ScreenShotManager));
         var tg = holder.GetComponent<ThumbGenerator>();

@@ -60,9 +60,9 @@ public class PictureTests : World
     public void BilinearBlendsNeighbours()
     {
         var t = new Texture2D(2, 1);
-        t.SetPixels(new[] { Color.black, Color.white });
+        t.SetPixels(new[] { new Color(0, 0, 0), Color.white });
         TextureScale.Bilinear(t, 3, 1);
-        Assert.Equal(new[] { Color.black, new Color(0.5f, 0.5f, 0.5f), Color.white }, t.GetPixels());
+        Assert.Equal(new[] { new Color(0, 0, 0), new Color(0.5f, 0.5f, 0.5f), Color.white }, t.GetPixels());
         var v = new Texture2D(1, 2);
         v.SetPixels(new[] { Color.clear, Color.red });
         TextureScale.Bilinear(v, 1, 3);
@@ -78,7 +78,7 @@ public class PictureTests : World
         void Near(Color e, int x, int y)
         {
             Color c = p.GetPixel(x, y);
-            Assert.True(Mathf.Abs(c.r - e.r) + Mathf.Abs(c.g - e.g) + Mathf.Abs(c.b - e.b) + Mathf.Abs(c.a - e.a) < 0.02f, $"{x},{y}: {c}");
+            Assert.True(System.Math.Abs(c.r - e.r) + System.Math.Abs(c.g - e.g) + System.Math.Abs(c.b - e.b) + System.Math.Abs(c.a - e.a) < 0.02f, $"{x},{y}: {c}");
         }
         foreach (var (x, y) in new[] { (0, 0), (0, 1023), (1023, 1023), (15, 500), (500, 1008), (921, 0), (1023, 51) })
             Near(new Color(0.9f, 0.8f, 0.6f), x, y);

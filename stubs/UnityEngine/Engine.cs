@@ -44,7 +44,7 @@ namespace UnityEngine
 
     public static class SystemInfo { public static int systemMemorySize => 4096; }
 
-    public enum KeyCode { None, Backspace, Tab, Return, Escape, Space, UpArrow, DownArrow, LeftArrow, RightArrow }
+    public enum KeyCode { None, Return, Escape, Space }
 
     public static class Input
     {
