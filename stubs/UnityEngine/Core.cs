@@ -38,7 +38,6 @@ namespace UnityEngine
             components.Add(new RectTransform { go = this });
             Host.objects.Add(this);
         }
-        public GameObject() : this("New Game Object") { }
         public Transform transform => (Transform)components[0];
         public GameObject gameObject => this;
         public bool activeSelf => active;
@@ -118,7 +117,7 @@ namespace UnityEngine
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
         public Vector3 localPosition { get; set; }
         public Vector3 localScale { get; set; } = Vector3.one;
-        public Transform parent { get => parentTransform; set => SetParent(value); }
+        public Transform parent => parentTransform;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public void SetParent(Transform parent) => SetParent(parent, true);
@@ -175,6 +174,5 @@ namespace UnityEngine
         internal object wait;
         internal int readyFrame;
         internal float readyTime;
-        internal bool done;
     }
 }

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -35,7 +34,6 @@ namespace UnityEngine
     public static class Screen
     {
         public static int width { get; set; } = 1080;
-        public static int height { get; set; } = 1920;
         public static float dpi { get; set; } = 320;
         public static int sleepTimeout { get; set; }
     }
@@ -121,7 +119,6 @@ namespace UnityEngine
     {
         public string error { get; }
         public byte[] bytes { get; }
-        public bool isDone => true;
         public WWW(string url)
         {
             try
@@ -137,7 +134,6 @@ namespace UnityEngine
             }
             catch (Exception e) { error = e.GetBaseException().Message; }
         }
-        public string text => bytes == null ? "" : Encoding.UTF8.GetString(bytes);
         public void LoadImageIntoTexture(Texture2D texture) { if (bytes != null) texture.LoadImage(bytes); }
         public void Dispose() { }
     }

@@ -18,7 +18,7 @@ namespace UnityEngine
         static readonly List<Object> toDestroy = new List<Object>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         public static readonly List<Exception> errors = new List<Exception>();
-        public static int frameCount { get; private set; }
+        static int frameCount;
 
         public static void Reset()
         {
@@ -46,7 +46,7 @@ namespace UnityEngine
             foreach (MonoBehaviour b in behaviours)
                 if (b.started && Live(b)) Call(b, "Update");
             foreach (Coroutine r in routines.ToList())
-                if (!(r.wait is WaitForEndOfFrame) && (r.wait is WaitForSeconds ? Time.time >= r.readyTime : r.wait is Coroutine c ? c.done : frameCount >= r.readyFrame))
+                if (!(r.wait is WaitForEndOfFrame) && (r.wait is WaitForSeconds ? Time.time >= r.readyTime : frameCount >= r.readyFrame))
                     Advance(r);
             foreach (var i in invokes.Where(i => i.time <= Time.time).ToList())
             {
@@ -113,7 +113,7 @@ namespace UnityEngine
         {
             if (!owner.go.activeInHierarchy)
             {
-                Debug.Log("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                Debug.Log("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
             var r = new Coroutine { owner = owner };
@@ -133,12 +133,11 @@ namespace UnityEngine
                 IEnumerator top = r.stack.Peek();
                 bool moved;
                 try { moved = top.MoveNext(); }
-                catch (Exception e) { Log(e); r.stack.Clear(); routines.Remove(r); r.done = true; return; }
+                catch (Exception e) { Log(e); routines.Remove(r); return; }
                 if (!moved)
                 {
                     r.stack.Pop();
                     if (r.stack.Count > 0) continue;
-                    r.done = true;
                     routines.Remove(r);
                     return;
                 }
