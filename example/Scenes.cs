@@ -102,7 +102,7 @@ public static class Scenes
     }
 
     // A scroll as the scripts walk it: scroll/Viewport/Mask/Content, with Btn_ref and RemoveCat in the content.
-    static GameObject Scroll(string name, GameObject parent, Type lazy, float width, float height, out GameObject content)
+    static void Scroll(string name, GameObject parent, Type lazy, float width, float height, out GameObject content)
     {
         var scroll = Add<ScrollRect>(name, parent, lazy);
         Size(scroll.gameObject, width, height);
@@ -110,14 +110,13 @@ public static class Scenes
         scroll.content = Size(content, width * 2, height * 2);
         content.GetComponent<HorizontalOrVerticalLayoutGroup>().spacing = 10;
         content.GetComponent<HorizontalOrVerticalLayoutGroup>().padding = new RectOffset(20, 20, 0, 0);
-        return scroll.gameObject;
     }
 
     static GameObject PartButton(GameObject content)
     {
         GameObject btn = Off(Obj("Btn_ref", content, typeof(ScrollItem), typeof(LazyLoadManager)));
         Size(btn, 100, 100);
-        Btn_(btn, btn.GetComponent<ScrollItem>(), "OnElementClick");
+        OnClick(btn, btn.GetComponent<ScrollItem>(), "OnElementClick");
         GameObject panel = Obj("Panel", btn);
         var thumb = Add<Image>("Thumb", panel, typeof(Animator));
         Obj("Lock", panel);
@@ -126,11 +125,12 @@ public static class Scenes
         lazy.listOfImagesForDisable = new List<Image> { thumb };
         GameObject remove = Obj("RemoveCat", content, typeof(ScrollItem), typeof(LazyLoadManager));
         Size(remove, 100, 100);
-        Btn_(remove, remove.GetComponent<ScrollItem>(), "RemoveCategory");
+        OnClick(remove, remove.GetComponent<ScrollItem>(), "RemoveCategory");
         return btn;
     }
 
-    static void Btn_(GameObject o, Object target, string method) => o.AddComponent<Button>().onClick.AddPersistentListener(target, method);
+    // A Button whose onClick calls target's method, as set in the Inspector.
+    static void OnClick(GameObject o, Object target, string method) => o.AddComponent<Button>().onClick.AddPersistentListener(target, method);
 
     static GameObject[] MainScene()
     {
@@ -179,7 +179,7 @@ public static class Scenes
         sm.fbNative = Off(Obj("FBNative_Scroll", sm.rootOfCatElements));
         sm.rootOfColorsScroll = Obj("Content", Obj("ColorsScroll", avatarMenu, typeof(ClickedOnGuiElement)));
         GameObject color = Off(Obj("Btn_ref", sm.rootOfColorsScroll, typeof(ScrollItem)));
-        Btn_(color, color.GetComponent<ScrollItem>(), "OnColorClick");
+        OnClick(color, color.GetComponent<ScrollItem>(), "OnColorClick");
         Obj("Swatch", Obj("Panel", color), typeof(Image));
         Btn("UndoBtn", avatarMenu, am, "Undo");
         Btn("PictureBtn", avatarMenu, ssm, "CreateImagesForShare").onClick.AddPersistentListener(mm, "ShowMenu", mm.screenshotMenu);
@@ -188,7 +188,7 @@ public static class Scenes
         GameObject saved = Off(Obj("Btn_ref", sm.rootOfLoadScroll, typeof(ScrollItem), typeof(Image), typeof(LazyLoadManagerVertical)));
         Size(saved, 200, 200);
         saved.GetComponent<LazyLoadManagerVertical>().listOfImagesForDisable.Add(saved.GetComponent<Image>());
-        Btn_(saved, saved.GetComponent<ScrollItem>(), "OnLoadClick");
+        OnClick(saved, saved.GetComponent<ScrollItem>(), "OnLoadClick");
         Off(Obj("Selected", saved));
         sm.fbNativeLoadScroll = Off(Obj("FBNative_LoadScroll", sm.rootOfLoadScroll));
         Btn("OpenBtn", load.gameObject, sm, "LoadCurrentSelectedDesign");
