@@ -97,6 +97,7 @@ public static class Scenes
         Obj("Clip_noColor", avatar.transform.Find("Hairs/Hair2").gameObject, typeof(Image));
         am.allCategories = categories.ToList();
         am.mustHave = categories.Take(5).ToList();
+        am.currentCategory = "Hairs";
         am.avatarCamera = Add<Camera>("AvatarCamera", avatar);
         return avatar;
     }

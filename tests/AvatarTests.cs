@@ -35,7 +35,9 @@ public class AvatarTests : World
     public void PartClickWearsThePartInTheCategorysColour()
     {
         Start();
-        Do("click Canvas/AvatarMenu/Categories/Hairs", "click Canvas/AvatarMenu/ColorsScroll/Content/Color_4", "click " + C + "Hair3");
+        Do("click Canvas/MainMenu/PlayBtn", "click Canvas/AvatarMenu/ColorsScroll/Content/Color_4");
+        Assert.Equal(GlobalVariables.listOfColors[4], Get<Image>("Avatar/Hairs/Hair1").color);
+        Do("click Canvas/AvatarMenu/Categories/Hairs", "click " + C + "Hair3");
         Assert.True(On("Hairs/Hair3"));
         Assert.False(On("Hairs/Hair1"));
         Assert.Equal(GlobalVariables.listOfColors[4], Get<Image>("Avatar/Hairs/Hair3").color);

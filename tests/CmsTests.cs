@@ -29,13 +29,14 @@ public class CmsTests : World
     public void AndroidMessagesUnlockAndBlockInput()
     {
         Start();
-        Do("click Canvas/MainMenu/PlayBtn", "click Canvas/AvatarMenu/Categories/Hairs", "click Canvas/MainMenu/UnlockAllBtn",
-            "send ZenvirixCMS onCMSReady true", "send ZenvirixCMS BannerAlert Ready", "send ZenvirixCMS InAppPurchased unlockAll",
-            "send ZenvirixCMS InAppPurchased RemoveAds", "send ZenvirixCMS RewardFinished 5");
+        Do("click Canvas/MainMenu/UnlockAllBtn", "send ZenvirixCMS onCMSReady true", "send ZenvirixCMS BannerAlert Ready",
+            "send ZenvirixCMS InAppPurchased unlockAll", "send ZenvirixCMS InAppPurchased RemoveAds", "send ZenvirixCMS RewardFinished 5");
         Assert.True(ZenvirixCMS.cmsReady && ZenvirixCMS.bannerReady);
-        Assert.Equal("AvatarMenu", SC.menuManager.currentMenu.name);
         Assert.Equal(("true", "true"), (PlayerPrefs.GetString("UnlockAll"), PlayerPrefs.GetString("RemoveAds")));
+        Assert.Equal("Thumbs/Hairs/Hair3", Get<LazyLoadManager>("Canvas/AvatarMenu/PartsScroll/Viewport/Mask/Content/Hair3").pathForImage);
         Assert.Contains("Reward finnished Nagrade : 5", Output);
+        Do("click Canvas/MainMenu/PlayBtn");
+        Assert.Equal("AvatarMenu", SC.menuManager.currentMenu.name);
         Do("send ZenvirixCMS TurnOffUserInteraction");
         try
         {
