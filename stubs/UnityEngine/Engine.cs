@@ -42,7 +42,7 @@ namespace UnityEngine
 
     public static class SystemInfo { public static int systemMemorySize => 4096; }
 
-    public enum KeyCode { None, Return, Escape, Space }
+    public enum KeyCode { Escape }
 
     public static class Input
     {

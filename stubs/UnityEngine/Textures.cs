@@ -4,7 +4,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { ARGB32, RGBA32, RGB24 }
+    public enum TextureFormat { ARGB32 }
 
     public enum SpriteMeshType { FullRect, Tight }
 
@@ -108,10 +108,7 @@ namespace UnityEngine
     // Nothing is rendered here, so a render texture's content is always blank (Color.clear).
     public class RenderTexture : Texture
     {
-        private readonly int w, h;
-        public RenderTexture(int width, int height, int depth) { w = width; h = height; }
-        public override int width => w;
-        public override int height => h;
+        public RenderTexture(int width, int height, int depth) { }
         public static RenderTexture active { get; set; }
         internal Color ReadPixel(int x, int y) => Color.clear;
     }
@@ -121,15 +118,13 @@ namespace UnityEngine
         public Texture2D texture { get; set; }
         public Rect rect { get; set; }
         public Vector4 border { get; set; } // x left, y bottom, z right, w top
-        public Vector2 pivot { get; set; } // in pixels from the rect's bottom-left corner
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f, 0, SpriteMeshType.Tight, new Vector4(0f, 0f, 0f, 0f));
 
-        // pivot is given normalized (0..1 of the rect), as Unity takes it.
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType, Vector4 border)
         {
             if (texture == null) return null;
-            return new Sprite { texture = texture, rect = rect, border = border, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height) };
+            return new Sprite { texture = texture, rect = rect, border = border };
         }
     }
 }
