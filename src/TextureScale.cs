@@ -9,22 +9,12 @@ public class TextureScale {
 		int oldHeight=tex.height;
 
 		for(int y=0;y<newHeight;y++){
-			float fy=0f;
-			if(newHeight>1){
-				fy=(float)(y*(oldHeight-1))/(newHeight-1);
-			}
-			int y0=(int)fy;
-			int y1=System.Math.Min(y0+1,oldHeight-1);
-			float ty=fy-y0;
+			int y0,y1;
+			float ty=Source(y,newHeight,oldHeight,out y0,out y1);
 
 			for(int x=0;x<newWidth;x++){
-				float fx=0f;
-				if(newWidth>1){
-					fx=(float)(x*(oldWidth-1))/(newWidth-1);
-				}
-				int x0=(int)fx;
-				int x1=System.Math.Min(x0+1,oldWidth-1);
-				float tx=fx-x0;
+				int x0,x1;
+				float tx=Source(x,newWidth,oldWidth,out x0,out x1);
 
 				Color bottom=Color.LerpUnclamped(texColors[y0*oldWidth+x0],texColors[y0*oldWidth+x1],tx);
 				Color top=Color.LerpUnclamped(texColors[y1*oldWidth+x0],texColors[y1*oldWidth+x1],tx);
@@ -35,5 +25,16 @@ public class TextureScale {
 		tex.Resize(newWidth,newHeight);
 		tex.SetPixels(newColors);
 		tex.Apply();
+	}
+
+	// Where new pixel i of an axis falls on the old one: the two old pixels beside it, and the weight of the second.
+	static float Source(int i,int newSize,int oldSize,out int i0,out int i1){
+		float f=0f;
+		if(newSize>1){
+			f=(float)(i*(oldSize-1))/(newSize-1);
+		}
+		i0=(int)f;
+		i1=System.Math.Min(i0+1,oldSize-1);
+		return f-i0;
 	}
 }

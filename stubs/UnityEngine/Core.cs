@@ -25,7 +25,7 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object => (T)Host.Clone(original);
         public static void DontDestroyOnLoad(Object target) { }
         public static Object FindObjectOfType(Type type) =>
-            Host.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
+            Host.objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent(type)).FirstOrDefault(c => c != null);
     }
 
     public sealed class GameObject : Object
