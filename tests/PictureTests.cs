@@ -7,13 +7,6 @@ public class PictureTests : World
 {
     const string Picture = "click Canvas/AvatarMenu/PictureBtn";
 
-    static Texture2D Png(string path)
-    {
-        var t = new Texture2D(2, 2);
-        t.LoadImage(File.ReadAllBytes(path));
-        return t;
-    }
-
     [Fact]
     public void PictureIsWrittenShownAndThisRunsAreDeletedOnQuit()
     {

@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -17,8 +16,7 @@ public class ThumbGeneratorTests : World
         Assert.False(Find("Avatar/Eyes/Eyes1").activeSelf);
         Assert.Null(Get<Image>(Parts + "Hair1/Panel/Thumb").sprite);
         Do("click Canvas/GenerateBtn", "frame 10");
-        var png = new Texture2D(2, 2);
-        png.LoadImage(File.ReadAllBytes(data + "/Resources/Thumbs/Hairs/Hair1.png"));
+        Texture2D png = Png(data + "/Resources/Thumbs/Hairs/Hair1.png");
         Assert.Equal(256, png.width);
         Assert.Equal(png.width, Get<Image>(Parts + "Hair1/Panel/Thumb").sprite.texture.width);
         Assert.Null(Get<Image>(Parts + "Hair2/Panel/Thumb").sprite);

@@ -38,6 +38,13 @@ public abstract class World : IDisposable
     protected static T Get<T>(string path) => Shell.Find(path).GetComponent<T>();
     protected string Output => output.ToString();
 
+    protected static Texture2D Png(string path)
+    {
+        var t = new Texture2D(2, 2);
+        t.LoadImage(File.ReadAllBytes(path));
+        return t;
+    }
+
     public void Dispose()
     {
         Console.SetOut(console);
