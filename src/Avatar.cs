@@ -12,9 +12,8 @@ public class Avatar {
 	}
 	
 	public Avatar (Avatar a){
-		// A new list, but the AvatarPart objects inside it are shared. A colour change on one
-		// avatar changes colorId in the other.
-		listOfParts=new List<AvatarPart>(a.listOfParts);
+		// A new list of new AvatarPart objects, so a colour change on one avatar leaves the other as it was.
+		listOfParts=a.listOfParts.ConvertAll(p=>new AvatarPart{catName=p.catName, nameOfPart=p.nameOfPart, colorId=p.colorId});
 		avatarName=a.avatarName;
 	}
 

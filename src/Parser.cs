@@ -263,6 +263,10 @@ public static class Parser
 			string fileName = item.name + "/" + "Design.xml";
 
 			XElement xRoot2 = GetRootXElementFromFile("/" + fileName, false, false);
+			if (xRoot2 == null)
+			{
+				continue;
+			}
 			Avatar a = new Avatar();
 			a.avatarName = item.name;
 

@@ -80,6 +80,9 @@ public class AvatarTests : World
         Do("click Canvas/AvatarMenu/UndoBtn");
         Assert.True(On("Hairs/Hair1"));
         Assert.False(On("Hairs/Hair2"));
+        Wear("Outfits", "Suitb");
+        Do("click Canvas/AvatarMenu/Categories/Hairs", "click Canvas/AvatarMenu/ColorsScroll/Content/Color_4", "click Canvas/AvatarMenu/UndoBtn");
+        Assert.Equal(GlobalVariables.listOfColors[0], Get<Image>("Avatar/Hairs/Hair1").color);
     }
 
     [Fact]
@@ -111,6 +114,10 @@ public class AvatarTests : World
         Do("click Canvas/LoadMenu/OpenBtn");
         Assert.True(On("Hairs/Hair3") && Get<Menu>("Canvas/AvatarMenu").IsOpen);
         Assert.False(On("Hairs/Hair2"));
+        Do("send ScriptsHolder SaveDesign Other", "frame 3");
+        File.Delete(persistent + "/Mine/Design.xml");
+        Start();
+        Assert.Equal("Other", Assert.Single(GlobalVariables.listOfSavedAvatars).avatarName);
     }
 
     [Fact]
