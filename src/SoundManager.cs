@@ -43,16 +43,14 @@ public class SoundManager : MonoBehaviour {
 		if (s.name != "Loading") {
 			foreach(GameObject g in muteButtons)
 			{
-				g.transform.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(
-					delegate {Mute();}
-				);
+				g.transform.GetComponent<UnityEngine.UI.Button>().onClick.RemoveListener(Mute);
+				g.transform.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(Mute);
 			}
 			
 			foreach(GameObject g in unmuteButtons)
 			{
-				g.transform.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(
-					delegate {Mute();}
-				);
+				g.transform.GetComponent<UnityEngine.UI.Button>().onClick.RemoveListener(Mute);
+				g.transform.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(Mute);
 			}
 			SetSoundClickOnAllButtons(GameObject.Find("Canvas").transform);
 
@@ -86,9 +84,8 @@ public class SoundManager : MonoBehaviour {
 	void SetSoundClickOnAllButtons(Transform root)
 	{
 		if (root.GetComponent<UnityEngine.UI.Button> () != null) {
-			root.GetComponent<UnityEngine.UI.Button> ().onClick.AddListener (
-				delegate {ClickAudio();}
-			);
+			root.GetComponent<UnityEngine.UI.Button> ().onClick.RemoveListener (ClickAudio);
+			root.GetComponent<UnityEngine.UI.Button> ().onClick.AddListener (ClickAudio);
 		}
 
 		foreach(Transform t in root)

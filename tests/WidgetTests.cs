@@ -31,6 +31,9 @@ public class WidgetTests : World
         Assert.Same(sound.unmuteSnapshot, sound.mainMixer.snapshot);
         Assert.True(Find("Canvas/MainMenu/UnmuteBtn").activeSelf);
         Assert.Equal("False", PlayerPrefs.GetString("mute"));
+        UnityEngine.SceneManagement.SceneManager.LoadScene("main");
+        Do("click Canvas/MainMenu/UnmuteBtn");
+        Assert.Same(sound.muteSnapshot, sound.mainMixer.snapshot);
     }
 
     [Fact]
