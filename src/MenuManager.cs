@@ -184,7 +184,7 @@ public class MenuManager : MonoBehaviour {
 	public void ShowAlertWithMessageAndComment(int idOfMessage,string comment)
 	{
 		Debug.Log(comment);
-		if (!listOfCommentsForAlert.Contains(comment)&&!listOfMessagesForAlert.Contains(idOfMessage))
+		if (!listOfCommentsForAlert.Contains(comment)||!listOfMessagesForAlert.Contains(idOfMessage))
 		{
 			listOfMessagesForAlert.Add(idOfMessage);
 			listOfCommentsForAlert.Add(comment);
@@ -282,7 +282,8 @@ public class MenuManager : MonoBehaviour {
 
 			menuHistory.RemoveAt(menuHistory.Count - 1);
 			
-			currentMenu.IsOpen = false;
+			if (currentMenu != null)
+				currentMenu.IsOpen = false;
 
 			
 			

@@ -10,6 +10,7 @@ public class CmsTests : World
     public void CmsCallsReachTheAndroidSide()
     {
         Start();
+        ZenvirixCMS.Instance.GetValueFromServerWithValues(1, 2);
         Do("send ScriptsHolder StartCmsAction Share", "send ScriptsHolder LoadVideo", "send ScriptsHolder LoadVideoInoke");
         Assert.Equal(3, Output.Split("Android: isActionLoaded(Reward)").Length);
         Do("frame 600");
@@ -18,7 +19,6 @@ public class CmsTests : World
             "send ZenvirixCMS SetOptionID 10", "send ZenvirixCMS SetFieldID 83", "send ZenvirixCMS GetValueFromServer",
             "send ZenvirixCMS IsVideoReady 3", "send ZenvirixCMS IsInterstitialReady 4", "send ZenvirixCMS ShowZenvirixCMSInterstial 5");
         ZenvirixCMS.Instance.GetValueFromServer("a", "b");
-        ZenvirixCMS.Instance.GetValueFromServerWithValues(1, 2);
         ZenvirixCMS.Instance.ShowBanner(2);
         foreach (string call in new[] { "startAction(Share)", "showBanner(Top)", "hideBanner()", "getCurrentTimeFromServer()", "getValueFromServer(10, 83)",
             "isVideoReady(3)", "IsInterstitialReady(4)", "ShowZenvirixCMSInterstitial(5)", "getValue(a, b)", "getValueFromServer(1, 2)", "showBanner()" })

@@ -22,8 +22,11 @@ public class MenuTests : World
         Assert.DoesNotContain("startAction(Exit)", Output);
         Do("key Escape");
         Assert.Contains("Android: startAction(Exit)", Output);
+        Do("click Canvas/MainMenu/PlayBtn");
         SC.menuManager.CloseCurrentMenu();
-        Assert.False(Open("MainMenu"));
+        Assert.False(Open("AvatarMenu"));
+        Do("key Escape");
+        Assert.True(Open("MainMenu"));
         SC.menuManager.OpenAnimator(SC.menuManager.alertAnim);
         Assert.True(SC.menuManager.alertAnim.GetBool("Open"));
         Get<Menu>("Canvas/MainMenu").LockGUI();
