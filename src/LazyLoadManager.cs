@@ -154,7 +154,7 @@ public class LazyLoadManager : MonoBehaviour,IPointerUpHandler,IPointerDownHandl
 		yield return request;
 		texture = request.asset as Texture2D;
 
-		if(texture != null)
+		if(texture != null && imageObj != null)
 		{
 			Sprite image = new Sprite();
 			image = Sprite.Create(texture,new Rect(0,0,texture.width,texture.height),new Vector2(0.0f,0.0f) );

@@ -27,6 +27,7 @@ public class PrivacyPolicyLoader : MonoBehaviour {
         if (instance != null)
         {
             Destroy(this.gameObject);
+            return;
         }
         instance = this;
     }

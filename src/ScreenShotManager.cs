@@ -153,7 +153,7 @@ public class ScreenShotManager : MonoBehaviour {
 		}
 
 		if (applyLogo) {
-			if(logoSprite != null && tmpLogoTex == null)
+			if(logoSprite != null)
 			{
 				InitializeTmpLogoTex(logoSprite);
 			}

@@ -13,6 +13,7 @@ public class ScrollManager : MonoBehaviour {
 	public GameObject fbNativeLoadScroll;
 
 	private ScrollItem currentSelectedSD;
+	private IEnumerator focusElementRoutine;
 
 	// Use this for initialization
 	void Start () {
@@ -95,8 +96,10 @@ public class ScrollManager : MonoBehaviour {
 
 		}
 
-		StopCoroutine(FocusElementFromCat(cat));
-		StartCoroutine(FocusElementFromCat(cat));
+		if(focusElementRoutine != null)
+			StopCoroutine(focusElementRoutine);
+		focusElementRoutine = FocusElementFromCat(cat);
+		StartCoroutine(focusElementRoutine);
 
 
 	}
