@@ -51,20 +51,20 @@ public class ThumbGenerator : MonoBehaviour {
 		{
 			RectTransform rt = (RectTransform)rootOfAvatar.transform;
 
-			Vector3 x = (Vector3)rt.anchoredPosition;
+			Vector3 position = rt.anchoredPosition;
 			
 			float dX = (Input.mousePosition.x - lastMousePosition.x) ;
 			dX *= 1f;
 			float dY = (Input.mousePosition.y - lastMousePosition.y) ;
 			dY *= 1f;
 			
-			x.y += dY;
-			x.x += dX;
+			position.y += dY;
+			position.x += dX;
 			
 			
-			rt.anchoredPosition = x;
+			rt.anchoredPosition = position;
 			
-			Debug.Log("CAT POS " + x);
+			Debug.Log("CAT POS " + position);
 			
 			lastMousePosition = Input.mousePosition;
 		}
@@ -107,7 +107,7 @@ public class ThumbGenerator : MonoBehaviour {
 		SC.screenShotManager = GetComponent<ScreenShotManager>();
 	}
 
-	public void RefreshCategryResetOis(string cat, bool tmpReset)
+	public void RefreshCategryResetPos(string cat, bool resetPosition)
 	{
 		currentCategory = cat;
 		partName = string.Empty;
@@ -127,23 +127,23 @@ public class ThumbGenerator : MonoBehaviour {
 		string path = "Thumbs/" + cat + "/";
 		Debug.Log ("PATH " + path);
 
-		bool canBeRemoved = false;
+		bool isMustHave = false;
 		foreach(string g in SC.avatarManager.mustHave)
 		{
 			if(g == cat)
 			{
-				canBeRemoved = true;
+				isMustHave = true;
 			}
 		}
 
 		GameObject removeButton = rootOfCatElements.transform.Find("RemoveCat").gameObject;
-		removeButton.SetActive(!canBeRemoved);
+		removeButton.SetActive(!isMustHave);
 
 		foreach (Transform t in rootOfAvatar.transform.Find(cat)) {
 
 
 
-			GameObject g = Instantiate(refButton) as GameObject;
+			GameObject g = Instantiate(refButton);
 			g.SetActive(true);
 			g.GetComponent<LazyLoadManager>().SetPathAndLoad(path + t.name);
 			g.GetComponent<ScrollItem>().SetCatElement(t.name);
@@ -152,14 +152,14 @@ public class ThumbGenerator : MonoBehaviour {
 			g.transform.localPosition = Vector3.zero;
 			g.transform.localScale = Vector3.one;
 		}
-		if (tmpReset) {
+		if (resetPosition) {
 			rootOfAvatar.transform.localPosition = Vector3.zero;
 		}
 	}
 
 	public void RefreshCategry(string cat)
 	{
-		RefreshCategryResetOis (cat, true);
+		RefreshCategryResetPos (cat, true);
 	}
 
 	IEnumerator GenerateThumbs()
@@ -201,7 +201,7 @@ public class ThumbGenerator : MonoBehaviour {
 			}
 		}
 		partName = string.Empty;
-		RefreshCategryResetOis (currentCategory, false);
+		RefreshCategryResetPos (currentCategory, false);
 	}
 
 }
