@@ -191,8 +191,6 @@ public class ScreenShotManager : MonoBehaviour {
 
 	void ApplyLogoToTexture(Texture2D t)
 	{
-		int xF = 0;
-		int yF = 0;
 		Color currentLogoColor;
 		int xTarget = 0;
 		int yTarget = 0;
@@ -242,11 +240,7 @@ public class ScreenShotManager : MonoBehaviour {
 				}
 				
 				t.SetPixel(xTarget, yTarget,Color.Lerp(t.GetPixel(xTarget, yTarget), currentLogoColor, currentLogoColor.a));
-				yF++;
 			}
-
-			yF = 0;
-			xF++;
 		}
 	}
 
@@ -276,12 +270,12 @@ public class ScreenShotManager : MonoBehaviour {
 				if (newX > newY) {
 					int picWidth = Mathf.FloorToInt (texture.width * sizeOfLogo);
 				    Debug.Log("maxResolution " + picWidth);
-					int heightResolution = Mathf.RoundToInt (picWidth * ((float)newY / (float)newX));
+					int heightResolution = Mathf.RoundToInt (picWidth * ((float)newY / newX));
 					TextureScale.Bilinear (tmpLogoTex, picWidth, heightResolution);
 				} else {
 					int pictureHeight = Mathf.FloorToInt (texture.height * sizeOfLogo);
 				    Debug.Log("maxResolution " + pictureHeight);
-					int widthResolution = Mathf.RoundToInt (pictureHeight * ((float)newX / (float)newY));
+					int widthResolution = Mathf.RoundToInt (pictureHeight * ((float)newX / newY));
 					TextureScale.Bilinear (tmpLogoTex, widthResolution, pictureHeight);
 				}
 	}

@@ -75,7 +75,7 @@ public class ScrollManager : MonoBehaviour {
 		
 		foreach (Transform child in SC.avatarManager.rootOfAvatar.transform.Find(cat)) {
 			
-			GameObject tmp = (GameObject)GameObject.Instantiate(btnRef);
+			GameObject tmp = GameObject.Instantiate(btnRef);
 			tmp.SetActive(true);
 			
 			
@@ -212,11 +212,8 @@ public class ScrollManager : MonoBehaviour {
 		GameObject btnRef = rootOfLoadScroll.transform.Find("Btn_ref").gameObject;
 		
 		
-		int counter = 0;
-		
-		
 		foreach(SavedDesign sd in GlobalVariables.listOfSavedDesigns){
-			GameObject tmp = (GameObject)GameObject.Instantiate(btnRef);
+			GameObject tmp = GameObject.Instantiate(btnRef);
 			
 			
 			
@@ -252,7 +249,7 @@ public class ScrollManager : MonoBehaviour {
 	
 		for (int i=0; i<GlobalVariables.listOfColors.Count; i++) {
 		
-			GameObject tmp = (GameObject)GameObject.Instantiate(btnRef);
+			GameObject tmp = GameObject.Instantiate(btnRef);
 			tmp.SetActive(true);
 		
 			tmp.GetComponent<ScrollItem>().SetColor(i);
