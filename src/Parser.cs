@@ -152,12 +152,12 @@ public static class Parser
 
 		int resSec = iResult % 60;
 
-		int resMin = Mathf.RoundToInt((float)( Mathf.RoundToInt((float)(iResult / 60))%60));
+		int resMin = iResult / 60 % 60;
 
-		int resHours = Mathf.RoundToInt((float)(iResult /3600));
+		int resHours = iResult / 3600;
 		if (resHours != 0)
 		{
-			resMin = Mathf.RoundToInt((float)(resMin % (resHours * 60)));
+			resMin = resMin % (resHours * 60);
 		}
 		
 		string resStr = string.Empty;
@@ -188,19 +188,19 @@ public static class Parser
 	{
 		foreach (Transform item in root.transform)
 		{
-			var gg = item.gameObject;
+			var child = item.gameObject;
 
-			if (gg.GetComponent<SkinnedMeshRenderer>()!=null)
+			if (child.GetComponent<SkinnedMeshRenderer>()!=null)
 			{
-				var skin = gg.GetComponent<SkinnedMeshRenderer>();
+				var skin = child.GetComponent<SkinnedMeshRenderer>();
 
 				if (float.IsNaN(skin.bounds.center.x))
 				{
-					return gg.gameObject;
+					return child;
 				}
 			}
 
-			var res = CheckInfinityError(gg);
+			var res = CheckInfinityError(child);
 
 			if (res != null)
 			{
