@@ -91,8 +91,7 @@ public class LazyLoadManager : MonoBehaviour,IPointerUpHandler,IPointerDownHandl
 			texture = Resources.Load(pathForImage) as Texture2D;
 			if(texture != null)
 			{
-				Sprite image = new Sprite();
-				image = Sprite.Create(texture,new Rect(0,0,texture.width,texture.height),new Vector2(0.0f,0.0f) );
+				Sprite image = Sprite.Create(texture,new Rect(0,0,texture.width,texture.height),new Vector2(0.0f,0.0f) );
 				imageObj.GetComponent<Image>().enabled = true;
 				imageObj.GetComponent<Image>().sprite = image;
 			}
@@ -156,8 +155,7 @@ public class LazyLoadManager : MonoBehaviour,IPointerUpHandler,IPointerDownHandl
 
 		if(texture != null && imageObj != null)
 		{
-			Sprite image = new Sprite();
-			image = Sprite.Create(texture,new Rect(0,0,texture.width,texture.height),new Vector2(0.0f,0.0f) );
+			Sprite image = Sprite.Create(texture,new Rect(0,0,texture.width,texture.height),new Vector2(0.0f,0.0f) );
 			imageObj.GetComponent<Image>().enabled = true;
 			imageObj.GetComponent<Image>().sprite = image;
 		}

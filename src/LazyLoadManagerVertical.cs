@@ -92,8 +92,7 @@ public class LazyLoadManagerVertical : MonoBehaviour,IPointerUpHandler,IPointerD
 
 			if(texture != null)
 			{
-				Sprite image = new Sprite();
-				image = Sprite.Create(texture,new Rect(0,0,texture.width,texture.height),new Vector2(0.0f,0.0f) );
+				Sprite image = Sprite.Create(texture,new Rect(0,0,texture.width,texture.height),new Vector2(0.0f,0.0f) );
 				imageObj.GetComponent<Image>().enabled = true;
 				imageObj.GetComponent<Image>().sprite = image;
 			}
@@ -157,8 +156,7 @@ public class LazyLoadManagerVertical : MonoBehaviour,IPointerUpHandler,IPointerD
 		
 		if(texture != null && imageObj != null)
 		{
-			Sprite image = new Sprite();
-			image = Sprite.Create(texture,new Rect(0,0,texture.width,texture.height),new Vector2(0.0f,0.0f) );
+			Sprite image = Sprite.Create(texture,new Rect(0,0,texture.width,texture.height),new Vector2(0.0f,0.0f) );
 			imageObj.GetComponent<Image>().enabled = true;
 			imageObj.GetComponent<Image>().sprite = image;
 		}

@@ -89,8 +89,7 @@ public class ScrollItem : MonoBehaviour {
 
 		if (loadTexture != null)
 		{
-			Sprite sprite = new Sprite ();
-			sprite = Sprite.Create (loadTexture, new Rect (0, 0, loadTexture.width, loadTexture.height), new Vector2 (0, 0));
+			Sprite sprite = Sprite.Create (loadTexture, new Rect (0, 0, loadTexture.width, loadTexture.height), new Vector2 (0, 0));
 			img.sprite = sprite;
 
 		}
