@@ -156,10 +156,6 @@ public class ScreenShotManager : MonoBehaviour {
 			if(logoSprite != null)
 			{
 				InitializeTmpLogoTex(logoSprite);
-			}
-
-			if(logoSprite != null)
-			{
 				ApplyLogoToTexture(texture);
 			}
 
